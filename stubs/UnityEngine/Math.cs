@@ -12,7 +12,7 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         static Vector3 Scale(Vector3 v, float k) => new Vector3(v.x * k, v.y * k, v.z * k);
-        static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
         public Vector3 normalized => magnitude > 1e-5f ? Scale(this, 1 / magnitude) : new Vector3();
@@ -32,8 +32,6 @@ namespace UnityEngine
             Vector3 step = Scale(toTarget.normalized, maxDistanceDelta);
             return new Vector3(current.x + step.x, current.y + step.y, current.z + step.z);
         }
-
-        internal static Vector3 CrossNormalized(Vector3 a, Vector3 b) => Cross(a, b).normalized;
 
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
@@ -100,8 +98,8 @@ namespace UnityEngine
         {
             Vector3 f = forward.normalized;
             if (f.x == 0 && f.y == 0 && f.z == 0) return identity;
-            Vector3 r = Vector3.CrossNormalized(upwards, f);
-            Vector3 u = Vector3.CrossNormalized(f, r);
+            Vector3 r = Vector3.Cross(upwards, f).normalized;
+            Vector3 u = Vector3.Cross(f, r).normalized;
             // Rotation matrix with columns r, u, f, turned into a quaternion.
             float trace = r.x + u.y + f.z;
             if (trace > 0)
