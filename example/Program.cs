@@ -168,7 +168,7 @@ static class Program
         Wire("Door bell", doors.PlayDoorBellSoundSound);
         Wire("Sound Hit", () => AudioPlayer.instance.PlaySound("Hit"));
         Wire("Sound Missing", () => AudioPlayer.instance.PlaySound("Missing"));
-        Wire("Turn", turnOver.OnButtonClick);
+        buttons["Turn"] = turnOver.button;
     }
 
     static (Image, Image, Image, Text, Button) DefeatScreen(GameObject screen)
@@ -194,7 +194,7 @@ static class Program
 
     static void Click(string name, float seconds, Func<string> result)
     {
-        buttons[name].onClick.Invoke();
+        EngineLoop.Click(buttons[name]);
         EngineLoop.Run(seconds);
         Say("Click " + name, result());
     }

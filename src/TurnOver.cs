@@ -67,6 +67,7 @@ public class TurnOver : MonoBehaviour
         if (player.cycle == 6 && !cycleReached)
         {
             cycleReached = true;
+            button.interactable = true;
         }
     }
 

@@ -364,13 +364,13 @@ public class GameTests
         (turnOver.text, turnOver.button, turnOver.DefeatSound) = (ui.text, ui.button, Clip("Defeat"));
         player.cycle = 5;
         EngineLoop.Step();
-        ui.button.onClick.Invoke();
+        EngineLoop.Click(ui.button);
         EngineLoop.Run(1.5f);
         ui.AssertHidden();
 
         player.cycle = 6;
         EngineLoop.Step();
-        ui.button.onClick.Invoke();
+        EngineLoop.Click(ui.button);
         ui.AssertShownAndFadedIn(screen);
     }
 

@@ -21,6 +21,12 @@ namespace UnityEngine
         /// <summary>Presses a key for the next frame.</summary>
         public static void Press(KeyCode key) => pressed.Add(key);
 
+        /// <summary>Clicks a button as a user does: only an enabled, interactable button fires.</summary>
+        public static void Click(UI.Button button)
+        {
+            if (button.enabled && button.interactable) button.onClick.Invoke();
+        }
+
         /// <summary>Steps one frame: Start, Update, due coroutines, scene loads.</summary>
         public static void Step()
         {
