@@ -36,6 +36,7 @@ public class PlayerDirection : MonoBehaviour
             transform.rotation = lookRotation;
 
             // 1초 후 원래 방향으로 회전
+            StopAllCoroutines();
             StartCoroutine(LookAtOriginalDirectionAfterDelay(1.0f));
         }
         else

@@ -26,10 +26,8 @@ public class ThrowPotion : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.C)) // C 키가 눌렸을 때
+        if (Input.GetKeyDown(KeyCode.C) && !isThrowing) // C 키가 눌렸을 때
         {
-            // Not guarded by isThrowing, so pressing C mid-flight saves the current position as
-            // the return point.
             StartThrow(); // 객체를 던짐
         }
 

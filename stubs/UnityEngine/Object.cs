@@ -188,5 +188,10 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in EngineLoop.coroutines.Where(c => c.owner == this && c.methodName == methodName)) coroutine.done = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine coroutine in EngineLoop.coroutines.Where(c => c.owner == this)) coroutine.done = true;
+        }
     }
 }
