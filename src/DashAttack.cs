@@ -61,7 +61,6 @@ public class DashAttack : MonoBehaviour
     IEnumerator Dash()
     {
         isDashing = true;
-        float startTime = Time.time;
 
         // 적을 향해 회전
         transform.LookAt(targetPosition);

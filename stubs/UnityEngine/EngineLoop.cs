@@ -73,7 +73,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / 60f;
-        public static float time => (float)(EngineLoop.frame / 60.0);
     }
 
     public enum KeyCode
